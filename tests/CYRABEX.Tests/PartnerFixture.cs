@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Configuration;
 using System.IO;
@@ -7,6 +6,7 @@ using System.Net;
 using System.Threading;
 using Maritz.MMS.Entities.Billing;
 using Maritz.MMS.Entities.Core;
+using Maritz.MMS.Entities.Participant;
 using Maritz.MMS.Entities.Performance.Interfaces;
 using Maritz.MMS.Entities.PointsBank;
 using MarsFramework;
@@ -68,9 +68,9 @@ namespace CYRABEX.Tests
             return data;
         }
 
-        public static Maritz.MMS.Entities.Participant.ParticipantIdentity Identity(string accountIdentifier, string accountPassword = null)
+        public static ParticipantIdentity Identity(string accountIdentifier, string accountPassword = null)
         {
-            return new Maritz.MMS.Entities.Participant.ParticipantIdentity { accountIdentifier = accountIdentifier, accountPassword = accountPassword };
+            return new ParticipantIdentity { accountIdentifier = accountIdentifier, accountPassword = accountPassword };
         }
 
         public static RedeemPointsSearchOptions Redemption(string accountIdentifier, string accountPassword, string pointAmount, params Item[] items)
