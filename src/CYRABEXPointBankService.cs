@@ -1725,7 +1725,7 @@ namespace CYRABEX
                     validationStatus = this.PopulateStatus(ErrorFields.DATA_VALIDATION_ERROR, null, true);
                     validationStatus.DetailedMessage.Add("ErrorDescription: Invalid Input Type Received");
                     EventServiceHelper.MakeLogEntry("RedeemPoints - Invalid Input",
-                    this.providerEvent, ex, AppDomain.CurrentDomain.FriendlyName, Severity.Error);
+                    this.marsEvent, ex, AppDomain.CurrentDomain.FriendlyName, Severity.Error);
 
                     redeemPointsResponse.status = validationStatus;
 
