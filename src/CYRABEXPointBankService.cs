@@ -1017,7 +1017,7 @@ namespace CYRABEX
                 cyrabexWebRequest = (HttpWebRequest)WebRequest.Create(uri);
 
                 // Encode the request data as ISO-8859-1
-                byte[] byte1 = Encoding.GetEncoding("iso-8859-1").GetBytes(request);
+                byte[] requestBytes = Encoding.GetEncoding("iso-8859-1").GetBytes(request);
 
                 // Add authorization key to the header
                 cyrabexWebRequest.Headers.Add(authKeyValue);
@@ -1030,7 +1030,7 @@ namespace CYRABEX
                 // ContentLength must be the byte count of the ISO-8859-1 encoding, not the string
                 // length. That encoding yields one byte per character, and characters outside it
                 // are replaced during encoding.
-                cyrabexWebRequest.ContentLength = byte1.Length;
+                cyrabexWebRequest.ContentLength = requestBytes.Length;
 
                 // Set the time out value for the service call
                 cyrabexWebRequest.Timeout = timeOut;
@@ -1040,7 +1040,7 @@ namespace CYRABEX
                 {
                     
                     // Writing the request to the stream
-                    requestStream.Write(byte1, 0, byte1.Length);
+                    requestStream.Write(requestBytes, 0, requestBytes.Length);
                 }
 
                 // Get the response from the endpoint
@@ -1800,7 +1800,7 @@ namespace CYRABEX
         private CYRABEXRequestResponse.RdeemptionRootObject InvokeCYRABEXForRedeemPoints(CYRABEXRequestResponse.CYRABEXRedeem_PurchaseItemRQ cyrabexRedeemPointsRequest, out ServiceStatus serviceCallStatus)
         {
             CYRABEXRequestResponse.RdeemptionRootObject redeemPointsResponse = null;
-            string Response = string.Empty;
+            string cyrabexResponse = string.Empty;
             serviceCallStatus = new ServiceStatus();
             string serviceURI = string.Empty;
             string cyrabexRequestString = string.Empty;
@@ -1825,10 +1825,10 @@ namespace CYRABEX
                 providerEvent.StartDateTime = DateTime.Now;
 
                 // Call the CYRABEX api
-                Response = GetCYRABEXResponseFromRequest(cyrabexRedeemPointsRequest, serviceURI);
+                cyrabexResponse = GetCYRABEXResponseFromRequest(cyrabexRedeemPointsRequest, serviceURI);
 
                 // Deserialize the response into class CYRABEXRequestResponse.RdeemptionRootObject 
-                redeemPointsResponse = serializer.Deserialize<CYRABEXRequestResponse.RdeemptionRootObject>(Response);
+                redeemPointsResponse = serializer.Deserialize<CYRABEXRequestResponse.RdeemptionRootObject>(cyrabexResponse);
 
                 // Serialize the response back to XML in order to log it
                 cyrabexResponseString = XmlHelper.ObjectToXml<CYRABEXRequestResponse.RdeemptionRootObject>(redeemPointsResponse);
@@ -1878,7 +1878,7 @@ namespace CYRABEX
         {
             decimal awardPointsCost;
             decimal itemSell;
-            decimal SA_TEX;
+            decimal C_SALESTAX;
             decimal C_SHIPPING;
             decimal C_RDMPTFEE;
             decimal conversionRate = 0;
@@ -2005,7 +2005,7 @@ namespace CYRABEX
                                     // only the stored names.
                                     awardPointsCost = decimal.TryParse(this.getBillableComponentValue(item.pricingInformation.billableComponents, "P_DELSELL"), out awardPointsCost) ? awardPointsCost : 0;
                                     itemSell = decimal.TryParse(this.getBillableComponentValue(item.pricingInformation.billableComponents, "C_ITEMSELL"), out itemSell) ? itemSell : 0;
-                                    SA_TEX = decimal.TryParse(this.getBillableComponentValue(item.pricingInformation.billableComponents, "C_SALESTAX"), out SA_TEX) ? SA_TEX : 0;
+                                    C_SALESTAX = decimal.TryParse(this.getBillableComponentValue(item.pricingInformation.billableComponents, "C_SALESTAX"), out C_SALESTAX) ? C_SALESTAX : 0;
                                     C_SHIPPING = decimal.TryParse(this.getBillableComponentValue(item.pricingInformation.billableComponents, "C_SHIPPING"), out C_SHIPPING) ? C_SHIPPING : 0;
                                     C_RDMPTFEE = decimal.TryParse(this.getBillableComponentValue(item.pricingInformation.billableComponents, "C_RDMPTFEE"), out C_RDMPTFEE) ? C_RDMPTFEE : 0;
 
@@ -2024,7 +2024,7 @@ namespace CYRABEX
                                     // 2, tax 0.5, shipping 1 and fee 0.25 gives 8.75, and quantity
                                     // 2 gives 17.5. The decimal result round-trips through a
                                     // string in the current culture to become a float.
-                                    lineItem.companyCost = float.Parse((((awardPointsCost * conversionRate) + itemSell + SA_TEX + C_SHIPPING + C_RDMPTFEE) * lineItem.quantity).ToString());
+                                    lineItem.companyCost = float.Parse((((awardPointsCost * conversionRate) + itemSell + C_SALESTAX + C_SHIPPING + C_RDMPTFEE) * lineItem.quantity).ToString());
                                 }
                                 if (applicationData != null)
                                 {
