@@ -703,7 +703,6 @@ namespace CYRABEX
             ServiceStatus status;
             CYRABEXRequestResponse.OTA_ProfileReadRS response;
             CYRABEXRequestResponse.MemberShip cyrabexMemberShip = new CYRABEXRequestResponse.MemberShip();
-            object objMembership = null;
             int membershipIndex = 0;
 
             try
@@ -737,8 +736,7 @@ namespace CYRABEX
                                 // extension FindIndex returns -1, the indexer throws, and the
                                 // public wrapper reports PROCESS_FAILURE.
                                 membershipIndex = customer.tpaExtensions.FindIndex(extension => extension.Contains("MemberShip"));
-                                objMembership = XmlHelper.XmlToObject(cyrabexMemberShip, customer.tpaExtensions[membershipIndex].ToString());
-                                cyrabexMemberShip = (CYRABEXRequestResponse.MemberShip)objMembership;
+                                cyrabexMemberShip = (CYRABEXRequestResponse.MemberShip)XmlHelper.XmlToObject(cyrabexMemberShip, customer.tpaExtensions[membershipIndex]);
                                 pointBalanceResponse.participant.pointBalance.pointBalance = cyrabexMemberShip.PointsBalance.ToString();
                             }
 
@@ -1044,7 +1042,7 @@ namespace CYRABEX
                 }
 
                 // Get the response from the endpoint
-                using (webResponse = cyrabexWebRequest.GetResponse() as HttpWebResponse)
+                using (webResponse = cyrabexWebRequest.GetResponse())
                 {
                   // The StreamReader uses its default UTF-8 decoding whatever charset the partner
                   // declares.
@@ -1103,10 +1101,9 @@ namespace CYRABEX
                 // If identity details are not null, set it to the structure
                 if (participantIdentity != null)
                 {
-                    // Convert.ToString of a null identifier gives an empty string, but
                     // ValidatePointBalanceRequest has already rejected blank identifiers by the
                     // time this runs.
-                    cyrabexPointBalanceRequest.MembershipID = Convert.ToString(participantIdentity.accountIdentifier);
+                    cyrabexPointBalanceRequest.MembershipID = participantIdentity.accountIdentifier;
                 }
            
                 if(applicationData!=null)
@@ -1236,7 +1233,6 @@ namespace CYRABEX
             CYRABEXRequestResponse.FullMemberProfileResponse accountInfoResponse;
             AccountInfoSearchResult accountInfoSearchResult = new AccountInfoSearchResult();
             CYRABEXRequestResponse.MemberShip cyrabexMemberShip = new CYRABEXRequestResponse.MemberShip();
-            object objmembership = null;
             int membershipIndex = 0;
 
             Address address;
@@ -1263,8 +1259,7 @@ namespace CYRABEX
 
                                 // Read the membership extension of the customer
                                 membershipIndex = customer.tpaExtensions.FindIndex(extension => extension.Contains("MemberShip"));
-                                objmembership = XmlHelper.XmlToObject(cyrabexMemberShip, customer.tpaExtensions[membershipIndex].ToString());
-                                cyrabexMemberShip = (CYRABEXRequestResponse.MemberShip)objmembership;
+                                cyrabexMemberShip = (CYRABEXRequestResponse.MemberShip)XmlHelper.XmlToObject(cyrabexMemberShip, customer.tpaExtensions[membershipIndex]);
 
                                 accountInfoSearchResult.participant = new Participant();
                                 accountInfoSearchResult.participant.contactInformation = new IndividualInformation();
@@ -1296,7 +1291,7 @@ namespace CYRABEX
                                 }
                                 if (customer.personName.surname != null)
                                 {
-                                    accountInfoSearchResult.participant.contactInformation.contactInformation.contactName.lastName = customer.personName.surname.ToString();
+                                    accountInfoSearchResult.participant.contactInformation.contactInformation.contactName.lastName = customer.personName.surname;
                                 }
                                 if (customer.personName.middleName != null && customer.personName.middleName.Count > 0)
                                 {
@@ -1325,21 +1320,21 @@ namespace CYRABEX
 
                                     if (!string.IsNullOrWhiteSpace(customerAddress.cityName))
                                     {
-                                        address.city = customerAddress.cityName.ToString();
+                                        address.city = customerAddress.cityName;
                                     }
                                     if (!string.IsNullOrWhiteSpace(customerAddress.postalCode))
                                     {
-                                        address.postalCode = customerAddress.postalCode.ToString();
+                                        address.postalCode = customerAddress.postalCode;
                                     }
                                     if (customerAddress.stateProv != null && !string.IsNullOrWhiteSpace(customerAddress.stateProv.stateCode))
                                     {
-                                        address.stateProvince = customerAddress.stateProv.stateCode.ToString();
+                                        address.stateProvince = customerAddress.stateProv.stateCode;
                                     }
                                     // countryName is dereferenced without a null check, unlike
                                     // stateProv above.
                                     if (!string.IsNullOrWhiteSpace(customerAddress.countryName.code))
                                     {
-                                        address.countryCode = customerAddress.countryName.code.ToString();
+                                        address.countryCode = customerAddress.countryName.code;
                                     }
                                     if (!string.IsNullOrEmpty(customerAddress.type))
                                     {
@@ -1502,7 +1497,7 @@ namespace CYRABEX
                 // Update the memberss details in the request object
                 if (participantIdentity != null)
                 {
-                    cyrabexAccountInfoRequest.MembershipID = Convert.ToString(participantIdentity.accountIdentifier);
+                    cyrabexAccountInfoRequest.MembershipID = participantIdentity.accountIdentifier;
                     cyrabexAccountInfoRequest.pin = participantIdentity.accountPassword;
                 }
 
@@ -1897,7 +1892,7 @@ namespace CYRABEX
                     cyrabexRedeemPointsRequest = new CYRABEXRequestResponse.CYRABEXRedeem_PurchaseItemRQ();
 
                     // Assign search options
-                    cyrabexRedeemPointsRequest.MembershipID = Convert.ToString(searchOptions.participantIdentity.accountIdentifier);
+                    cyrabexRedeemPointsRequest.MembershipID = searchOptions.participantIdentity.accountIdentifier;
                     cyrabexRedeemPointsRequest.pin = searchOptions.participantIdentity.accountPassword;
 
 
@@ -2177,7 +2172,6 @@ namespace CYRABEX
             CYRABEXRequestResponse.FullMemberProfileResponse demographicsResponse;
             DemographicsSearchResult demographicsSearchResult;
             CYRABEXRequestResponse.MemberShip cyrabexMemberShip = new CYRABEXRequestResponse.MemberShip();
-            object objmembership = null;
             int membershipIndex = 0;
             demographicsSearchResult = new DemographicsSearchResult();
 
@@ -2208,8 +2202,7 @@ namespace CYRABEX
 
                                 // Read the membership extension of the customer
                                 membershipIndex = customer.tpaExtensions.FindIndex(extension => extension.Contains("MemberShip"));
-                                objmembership = XmlHelper.XmlToObject(cyrabexMemberShip, customer.tpaExtensions[membershipIndex].ToString());
-                                cyrabexMemberShip = (CYRABEXRequestResponse.MemberShip)objmembership;
+                                cyrabexMemberShip = (CYRABEXRequestResponse.MemberShip)XmlHelper.XmlToObject(cyrabexMemberShip, customer.tpaExtensions[membershipIndex]);
 
                                 // Initializing output data
                                 demographicsSearchResult.participant = new Participant();
@@ -2239,7 +2232,7 @@ namespace CYRABEX
                                 }
                                 if (customer.personName.surname != null)
                                 {
-                                    demographicsSearchResult.participant.contactInformation.contactInformation.contactName.lastName = customer.personName.surname.ToString();
+                                    demographicsSearchResult.participant.contactInformation.contactInformation.contactName.lastName = customer.personName.surname;
                                 }
                                 if (customer.personName.middleName != null && customer.personName.middleName.Count > 0)
                                 {
@@ -2268,19 +2261,19 @@ namespace CYRABEX
                                     }
                                     if (!string.IsNullOrWhiteSpace(customerAddress.cityName))
                                     {
-                                        address.city = customerAddress.cityName.ToString();
+                                        address.city = customerAddress.cityName;
                                     }
                                     if (!string.IsNullOrWhiteSpace(customerAddress.postalCode))
                                     {
-                                        address.postalCode = customerAddress.postalCode.ToString();
+                                        address.postalCode = customerAddress.postalCode;
                                     }
                                     if (customerAddress.stateProv != null && !string.IsNullOrWhiteSpace(customerAddress.stateProv.stateCode))
                                     {
-                                        address.stateProvince = customerAddress.stateProv.stateCode.ToString();
+                                        address.stateProvince = customerAddress.stateProv.stateCode;
                                     }
                                     if (!string.IsNullOrWhiteSpace(customerAddress.countryName.code))
                                     {
-                                        address.countryCode = customerAddress.countryName.code.ToString();
+                                        address.countryCode = customerAddress.countryName.code;
                                     }
                                     if (!string.IsNullOrEmpty(customerAddress.type))
                                     {
@@ -2443,7 +2436,7 @@ namespace CYRABEX
                 {
                     // Demographics reuses the full member profile endpoint and request shape that
                     // AccountInfo uses, pin included.
-                    getDemographicsRequest.MembershipID = Convert.ToString(participantIdentity.accountIdentifier); 
+                    getDemographicsRequest.MembershipID = participantIdentity.accountIdentifier; 
                     getDemographicsRequest.pin = participantIdentity.accountPassword;
                 }
 
@@ -2622,7 +2615,7 @@ namespace CYRABEX
                                 // "{ErrorCode}" with ErrorCode=42 becomes "{42}" and then "42".
                                 // The stripping runs once per parameter and removes braces from
                                 // substituted values as well.
-                                returnDetailedMessage = returnDetailedMessage.Replace(string.Format("{0}", key.Key), key.Value);
+                                returnDetailedMessage = returnDetailedMessage.Replace(key.Key, key.Value);
                                 // Replace empty characters
                                 returnDetailedMessage = returnDetailedMessage.Replace("{", "");
                                 returnDetailedMessage = returnDetailedMessage.Replace("}", "");

@@ -23,7 +23,7 @@ namespace CYRABEX
 
             StringWriter textWriter = new StringWriter();
             xmlSerializer.Serialize(textWriter, toSerialize);
-            return textWriter.ToString().Remove(0, 40).ToString();
+            return textWriter.ToString().Remove(0, 40);
         }
 
         /// <summary>
