@@ -12,10 +12,10 @@ using static CYRABEX.Tests.Platform;
 namespace CYRABEX.Tests
 {
     /// <summary>
-    /// One test a job, through IPointsBankImpl against the partner stand-in.
+    /// One test an operation, through IPointsBankImpl against the partner stand-in.
     /// </summary>
     [Collection("Partner")]
-    public class PointBankJobTests
+    public class PointBankOperationTests
     {
         [Fact]
         public void PointBalance_ReturnsTheMembersBalance()
@@ -99,7 +99,7 @@ namespace CYRABEX.Tests
     }
 
     /// <summary>
-    /// The rules and error paths that the jobs rest on.
+    /// The rules and error paths that the operations rest on.
     /// </summary>
     [Collection("Partner")]
     public class PointBankRuleTests
