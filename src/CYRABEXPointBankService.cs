@@ -2715,7 +2715,7 @@ namespace CYRABEX
             // Only the stored component name is upper-cased, so componentName must already be
             // given in upper case; "p_delsell" would never match. The first match wins, and no
             // match returns "" rather than null.
-            IEnumerable<BillableComponent> wantedComponents = billableComponents.Where((ap) => ((ap.componentName != null) && ap.componentName.ToUpper() == componentName));
+            IEnumerable<BillableComponent> wantedComponents = billableComponents.Where((bc) => ((bc.componentName != null) && bc.componentName.ToUpper() == componentName));
             if (wantedComponents.Count() > 0)
             {
                 return wantedComponents.ElementAt(0).componentValue;
